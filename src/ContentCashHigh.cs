@@ -77,6 +77,14 @@ public class ContentCashHigh : MonoBehaviour
         Debug.Log("DoCash: " + info.ToString());
         JSONObject jo = new JSONObject();
         jo.AddField("id", info.id);
-
+        RequestUtils.PayApply("pay/apply", info.id, (JSONObject res) =>
+        {
+            GameCtrl.GetInstance().OpenToastUI("提现成功");
+            GameManager.GetInstance().GetGameData().data.total_packet = res["remain_packet"].ToInt();
+            EventBus.GetInstance().Emit("--refresh-money-count--", null);
+        }, (int errcode, string err) =>
+        {
+            GameCtrl.GetInstance().OpenToastUI(err);
+        });
     }
 }

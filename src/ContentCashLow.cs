@@ -91,7 +91,7 @@ public class ContentCashLow : MonoBehaviour
             GameCtrl.GetInstance().OpenToastUI("提现成功");
             GameManager.GetInstance().GetGameData().data.total_packet = res["remain_packet"].ToInt();
             EventBus.GetInstance().Emit("--refresh-money-count--", null);
-            EventBus.GetInstance().Emit(EventDef.LOAD_CASH_DATA_SUCCESS, CashDataManager.GetInstance().GetCashData());
+            EventBus.GetInstance().Emit(EventDef.LOAD_CASH_DATA_SUCCESS, CashDataManager.GetInstance().GetCashData()["data"]);
         }, (int errcode, string err) =>
         {
             GameCtrl.GetInstance().OpenToastUI(err);

@@ -165,6 +165,13 @@ public class GameManager : MonoBehaviour
         });
 
         EventBus.GetInstance().AddListener("--kwad-flow--", KwadFlow);
+        EventBus.GetInstance().AddListener(EventDef.START_GAME, (object p) => CreateStarList());
+        EventBus.GetInstance().AddListener("--reset-redpacket-time--", SetWindFallTimeInterval);
+        EventBus.GetInstance().AddListener("--refresh-money-count--", (object p) =>
+        {
+            redMoneyText.text = gameData.data.fake_packet.ToString();
+            goldMoneyText.text = gameData.data.total_packet.ToString();
+        });
 
         // Fake 5-second loading bar. CloseLoading later tweens from the current progress to 1, so
         // the bar never jumps backwards.

@@ -1,0 +1,10 @@
+public interface ICashItem
+{
+    void Init(CashItemInfo info, IOnClickCashItem clickHandler);
+
+    CashItemInfo GetData();
+
+    void MaybeSelect(int id);
+
+    void UnSelect();
+}

@@ -1,0 +1,4 @@
+public interface IOnClickCashItem
+{
+    void OnClickClockInCashItem(CashItemInfo info);
+}

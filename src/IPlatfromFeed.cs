@@ -1,0 +1,6 @@
+public interface IPlatfromFeed
+{
+    bool AdvPlaIsRead();
+
+    EnumClass.AdPlatfrom GetAdPlatfrom();
+}
