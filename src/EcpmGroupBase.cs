@@ -389,8 +389,7 @@ public class EcpmGroupBase
         data = getData();
         if (data != null)
         {
-            if (level > data.step_times.Count) level = data.step_times.Count;
-            StepTime stepTime = data.step_times[level - 1];
+            StepTime stepTime = data.step_times[Math.Min(level, data.step_times.Count) - 1];
             //计算间隔时间 （严格计算）
             if ((Constant.GetTimeStamp() - last_time) / 1000 >= stepTime.step_time[0]) {
                 // step_time[1] is how many tiers to move up once the wait has passed; for example,

@@ -79,9 +79,10 @@ public abstract class GameTest : IDisposable
         return (T)UnityEngine.Object.FindObjectsOfType(typeof(T), true)[0];
     }
 
-    /// <summary>Clicks a button the way a player can: only when it is shown and interactable.</summary>
+    /// <summary>Clicks a button the way a player can: on a later frame, once it is shown and interactable.</summary>
     protected static void Click(UnityEngine.UI.Button button)
     {
+        Host.Step(0.1f);
         Until(() => button.gameObject.activeInHierarchy && button.interactable);
         button.onClick.Invoke();
     }
@@ -99,7 +100,7 @@ public abstract class GameTest : IDisposable
         Exception[] errors = Host.Errors.ToArray();
         server.Stop();
         Host.Reset();
-        Directory.Delete(folder, true);
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
         Assert.Empty(errors);
     }
 }

@@ -17,4 +17,53 @@ public class LaunchTests : GameTest
         Assert.Equal(1, Game.lv);
         Assert.All(Game.StarList.Cast<Star>(), s => Assert.InRange(s.color, 0, 2));
     }
+
+    [Fact]
+    public void ReturningPlayerSkipsRegisterAndTakesLevelAndEnergyFromTheServer()
+    {
+        Launch();
+        string token = Token;
+        Until(() => server.Player(token)["energy"] != null);
+        server.Player(token)["lv"] = 7;
+        server.Player(token)["energy"] = 4;
+        Fresh();
+        server.Requests.Clear();
+        Launch();
+        Assert.DoesNotContain("user/register", server.Requests);
+        Assert.Equal(token, Token);
+        Assert.Equal(7, Game.lv);
+        Assert.Equal(3, Game.energy);
+    }
+
+    [Fact]
+    public void UnreachableServerShowsAToast()
+    {
+        server.Stop();
+        SceneBuilder.Build();
+        Until(() => Toasts().Length > 0);
+        Assert.True(Ctrl.loadingUI.activeSelf);
+    }
+
+    [Fact]
+    public void TutorialStepOneShowsUntilItsButtonEndsIt()
+    {
+        Launch();
+        HelpUI help = HelpUI.GetInstance();
+        Assert.True(help.helpObj.activeSelf);
+        Assert.Equal("新手引导", help.helpInfoPanel.titleText.text);
+        Assert.Equal(1, help.guide.GetComponent<UnityEngine.UI.Image>().material.values["_Index"]);
+        Click(help.helpBtn);
+        Assert.False(help.helpObj.activeSelf);
+        Until(() => (int?)server.Player(Token)["is_complete_guide"] == 1);
+    }
+
+    [Fact]
+    public void ApproveModeTakesTheStoredLevelAndStartsNoRedPacketTimer()
+    {
+        AndroidDevice.IsApprove = 1;
+        PlayerPrefs.SetInt("cur_lv", 7);
+        Launch();
+        Assert.Equal(7, Game.lv);
+        Assert.False(Game.IsInvoking("ShowRedPacket"));
+    }
 }
