@@ -194,7 +194,7 @@ public static class SceneBuilder
         help.helpBtn = Btn("helpBtn", guide.transform);
         help.stepTargets = new[] { board };
 
-        EffectsManager effects = Add<EffectsManager>("EffectsManager", canvas);
+        EffectsManager effects = Add<EffectsManager>("EffectsManager", null);
         effects.redIconPrefab = Add<Image>("redIcon", prefabs).gameObject;
         effects.goldIconPrefab = Add<Image>("goldIcon", prefabs).gameObject;
         effects.addTextPrefab = Add<Text>("addText", prefabs);
@@ -252,6 +252,7 @@ public static class SceneBuilder
         sent.SetActive(true);
         audio.gameObject.SetActive(true);
         download.gameObject.SetActive(true);
+        effects.gameObject.SetActive(true);
         gameObj.SetActive(true);
     }
 }

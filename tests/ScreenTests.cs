@@ -48,6 +48,6 @@ public class ScreenTests : GameTest
         Until(() => AndroidDevice.Calls.Any(c => c.StartsWith("installApk")));
         string path = AndroidDevice.Calls.Single(c => c.StartsWith("installApk")).Substring("installApk ".Length);
         Assert.Equal(65536, new FileInfo(path).Length);
-        Assert.EndsWith("%", update.pro.text);
+        Assert.NotEqual("0%", update.pro.text);
     }
 }

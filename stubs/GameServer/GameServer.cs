@@ -110,7 +110,7 @@ public class Server : IDisposable
             string path = ctx.Request.Url.AbsolutePath.Substring(basePath.Length).Trim('/');
             if (ctx.Request.HttpMethod == "GET" && path == "apk/game.apk")
             {
-                Send(res, apk, "application/octet-stream");
+                _ = SendInParts(res);
                 return;
             }
             if (ctx.Request.HttpMethod != "POST")
@@ -139,6 +139,24 @@ public class Server : IDisposable
             if (listener != null)
                 Console.WriteLine("[server] request failed: " + e.Message);
             res.Abort();
+        }
+    }
+
+    // The file goes out in parts over half a second, so a client can show progress.
+    async Task SendInParts(HttpListenerResponse res)
+    {
+        try
+        {
+            res.ContentLength64 = apk.Length;
+            for (int i = 0; i < apk.Length; i += 8192)
+            {
+                await res.OutputStream.WriteAsync(apk, i, 8192);
+                await Task.Delay(60);
+            }
+            res.Close();
+        }
+        catch (Exception)
+        {
         }
     }
 
