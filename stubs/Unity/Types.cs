@@ -20,7 +20,6 @@ namespace UnityEngine
         public static float Distance(Vector2 a, Vector2 b) { return Vector3.Distance(a, b); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y); }
-        public override string ToString() { return $"({x}, {y})"; }
     }
 
     public struct Vector3
@@ -40,7 +39,6 @@ namespace UnityEngine
             Vector3 d = a - b;
             return (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
         }
-        public override string ToString() { return $"({x}, {y}, {z})"; }
     }
 
     public struct Vector4
