@@ -47,9 +47,7 @@ public class AudioCtrl : MonoBehaviour
         AudioSource go = Instantiate<AudioSource>(effectsAS, transform);
         go.clip = reward;
         go.Play();
-        // Only the AudioSource component is destroyed after the clip length, not its GameObject,
-        // so clones pile up as children.
-        Destroy(go, go.clip.length);
+        Destroy(go.gameObject, go.clip.length);
     }
 
     /// <summary>
@@ -61,7 +59,7 @@ public class AudioCtrl : MonoBehaviour
         AudioSource go = Instantiate<AudioSource>(effectsAS, transform);
         go.clip = win;
         go.Play();
-        Destroy(go, go.clip.length);
+        Destroy(go.gameObject, go.clip.length);
     }
     /// <summary>
     /// 消除
@@ -73,7 +71,7 @@ public class AudioCtrl : MonoBehaviour
         go.clip = clear;
         go.Play();
         // A fixed one-second lifetime stops any clip longer than one second early.
-        Destroy(go, 1);
+        Destroy(go.gameObject, 1);
     }
     /// <summary>
     /// 连击
@@ -86,7 +84,7 @@ public class AudioCtrl : MonoBehaviour
         // An index outside 0 to combos.Length-1 throws; only an empty array is guarded against.
         go.clip = combos[index];
         go.Play();
-        Destroy(go, 1);
+        Destroy(go.gameObject, 1);
     }
     /// <summary>
     /// 选中
@@ -97,6 +95,6 @@ public class AudioCtrl : MonoBehaviour
         AudioSource go = Instantiate<AudioSource>(effectsAS, transform);
         go.clip = select;
         go.Play();
-        Destroy(go, 1);
+        Destroy(go.gameObject, 1);
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 public class CoerceUpdate
 {
 
-    public static string DownLoadApkUrl = "http://downloads.crazy-game.example/apk/crazy.apk";
+    public static string DownLoadApkUrl = "https://downloads.crazy-game.example/apk/crazy.apk";
     public static string DownLoadVersion = "1.2.3";
 
     public static void Check()

@@ -40,7 +40,7 @@ public class ContentCashHigh : MonoBehaviour
     private IEnumerator Refresh(JSONObject jo)
     {
         yield return new WaitForEndOfFrame();
-        textCashDesc.text = jo["pay"]["desc"].str.Replace("\\n", "<br>").Replace("\\<br>", "\n");
+        textCashDesc.text = jo["pay"]["desc"].str.Replace("\\n", "\n").Replace("\\<br>", "\n");
         EventBus.GetInstance().Emit(EventDef.UPDATE_CLOCK_IN_INFO, jo["pay"]);
         OnReLayoutSV(null);
     }

@@ -38,7 +38,7 @@ public class ContentCashLow : MonoBehaviour
     private IEnumerator Refresh(JSONObject jo)
     {
         yield return new WaitForEndOfFrame();
-        textCashDesc.text = jo["desc"].str.Replace("\\n", "<br>").Replace("\\<br>", "\n");
+        textCashDesc.text = jo["desc"].str.Replace("\\n", "\n").Replace("\\<br>", "\n");
         EventBus.GetInstance().Emit(EventDef.UPDATE_USER_COIN, (long)jo["gold"].i);
         EventBus.GetInstance().Emit(EventDef.UPDATE_MONEY_EXCHANGE_RATE, jo["exchange_rate"].i);
         OnReLayoutSV(null);

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// TopOn interstitial used as a full-screen video, on the full-video placement; it shares the
-/// interstitial listener with InterAd.
+/// SDK's one interstitial listener with InterAd through InterstitialRouter.
 /// </summary>
 public class FullScreenAd : AdLoaderBase, IPlatfromFeed
 {
@@ -33,9 +33,8 @@ public class FullScreenAd : AdLoaderBase, IPlatfromFeed
         if (callback == null)
         {
             callback = new FullVideoCallBack();
-            // setListener replaces the single interstitial listener, so whichever of FullScreenAd
-            // and InterAd registered last receives callbacks for both placements.
-            ATInterstitialAd.Instance.setListener(callback);
+            InterstitialRouter.instance.full = callback;
+            ATInterstitialAd.Instance.setListener(InterstitialRouter.instance);
         }
 
         Dictionary<string, object> info = new Dictionary<string, object>();

@@ -156,7 +156,7 @@ public class GameCtrl : MonoBehaviour
             action?.Invoke();
             return;
         }
-        MySentManager.GetInstance().AfterInterstitialClose(action);
+        MySentManager.GetInstance().AfterInterstitialClose(EnumClass.AdType.INTERSTITIAL, action);
         MySentManager.GetInstance().ShowInsterAd(pos);
     }
 }

@@ -158,7 +158,7 @@ public class GameManager : MonoBehaviour
             {
                 GameCtrl.GetInstance().CloseWXLoadingUI();
             }
-            RequestUtils.UserWxBind("user/wxbind", jSONObject["code"].ToString(), WxBindSuccess, (int code, string error) =>
+            RequestUtils.UserWxBind("user/wxbind", jSONObject["code"].str, WxBindSuccess, (int code, string error) =>
             {
                 GameCtrl.GetInstance().OpenToastUI(error);
             });
@@ -195,7 +195,7 @@ public class GameManager : MonoBehaviour
         // The ad close button is hidden for 2 seconds after the ad appears, then shown again.
         flowCloseBtn.gameObject.SetActive(false);
 
-        LeanTween.delayedCall(2f, () =>
+        LeanTween.delayedCall(flowCloseBtn.gameObject, 2f, () =>
         {
             flowCloseBtn.gameObject.SetActive(true);
         });
@@ -470,7 +470,8 @@ public class GameManager : MonoBehaviour
     public void CloseLoading()
     {
         // Tweens from the current bar value to full over 1 second. On completion the loading
-        // screen closes and the round starts.
+        // screen closes and the round starts. The fake loading tween stops here.
+        LeanTween.cancel(GameCtrl.GetInstance().loadingUI);
         LeanTween.value(GameCtrl.GetInstance().loadingUI, GameCtrl.GetInstance().GetLoadingProgress(), 1, 1f).setOnUpdate(delegate (float val)
         {
             GameCtrl.GetInstance().SetLoadingProgress(val);
@@ -540,8 +541,7 @@ public class GameManager : MonoBehaviour
     public void HideFlowCloseBtn()
     {
         flowCloseBtn.gameObject.SetActive(false);
-        // Cancels pending tweens on the button, including KwadFlow's delayed re-show if it targets
-        // this object.
+        // Cancels pending tweens on the button, including KwadFlow's delayed re-show.
         LeanTween.cancel(flowCloseBtn.gameObject);
     }
 
@@ -927,12 +927,16 @@ public class GameManager : MonoBehaviour
     public void NumTextJumpAnimation(Text tempText, decimal lastNum, decimal addNum, Action onComplete = null)
     {
         var tempNum = addNum + lastNum;
-        // Bounces once per whole unit added, capped at 10. For example, adding 3 gives three 0.33
-        // s bounces. An addNum below 1 gives zero and divides duration by zero.
+        // Bounces once per whole unit added, at least once and at most 10 times. For example,
+        // adding 3 gives three 0.33 s bounces.
         int count = (int)addNum;
         if (count > 10)
         {
             count = 10;
+        }
+        if (count < 1)
+        {
+            count = 1;
         }
         float duration = 1;
         string unitStr = "";

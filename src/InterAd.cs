@@ -51,7 +51,8 @@ public class InterAd : AdLoaderBase, IPlatfromFeed
         if (callback == null)
         {
             callback = new InterstitalCallback();
-            ATInterstitialAd.Instance.setListener(callback);
+            InterstitialRouter.instance.inter = callback;
+            ATInterstitialAd.Instance.setListener(InterstitialRouter.instance);
         }
 
         Dictionary<string, object> info = new Dictionary<string, object>();

@@ -134,3 +134,28 @@ class InterstitalCallback : ATInterstitialAdListener
         Debug.Log("Developer callback onInterstitialAdFailedToShow :" + placementId);
     }
 }
+
+/// <summary>
+/// The SDK keeps one interstitial listener for every placement. InterAd and FullScreenAd both
+/// register this one, and it hands each callback to the listener of its placement.
+/// </summary>
+class InterstitialRouter : ATInterstitialAdListener
+{
+    public static readonly InterstitialRouter instance = new InterstitialRouter();
+    public ATInterstitialAdListener inter, full;
+
+    private ATInterstitialAdListener For(string placementId)
+    {
+        return placementId == MySentManager.GetInstance().GetFullVideoId() ? full : inter;
+    }
+
+    public void onInterstitialAdLoad(string placementId) { For(placementId)?.onInterstitialAdLoad(placementId); }
+    public void onInterstitialAdLoadFail(string placementId, string code, string message) { For(placementId)?.onInterstitialAdLoadFail(placementId, code, message); }
+    public void onInterstitialAdShow(string placementId, ATCallbackInfo callbackInfo) { For(placementId)?.onInterstitialAdShow(placementId, callbackInfo); }
+    public void onInterstitialAdFailedToShow(string placementId) { For(placementId)?.onInterstitialAdFailedToShow(placementId); }
+    public void onInterstitialAdClose(string placementId, ATCallbackInfo callbackInfo) { For(placementId)?.onInterstitialAdClose(placementId, callbackInfo); }
+    public void onInterstitialAdClick(string placementId, ATCallbackInfo callbackInfo) { For(placementId)?.onInterstitialAdClick(placementId, callbackInfo); }
+    public void onInterstitialAdStartPlayingVideo(string placementId, ATCallbackInfo callbackInfo) { For(placementId)?.onInterstitialAdStartPlayingVideo(placementId, callbackInfo); }
+    public void onInterstitialAdEndPlayingVideo(string placementId, ATCallbackInfo callbackInfo) { For(placementId)?.onInterstitialAdEndPlayingVideo(placementId, callbackInfo); }
+    public void onInterstitialAdFailedToPlayVideo(string placementId, string code, string message) { For(placementId)?.onInterstitialAdFailedToPlayVideo(placementId, code, message); }
+}

@@ -155,21 +155,20 @@ public class MySentManager : MonoBehaviour
             callback?.Invoke();
             return;
         }
-        AfterInterstitialClose(callback);
+        AfterInterstitialClose(EnumClass.AdType.FULL_SCREEN_VIDEO, callback);
         ad.ShowFullScreenAd();
     }
 
     /// <summary>
-    /// Both interstitial placements share one listener, so the close may come as either kind.
+    /// Runs callback once the interstitial of the given kind has closed.
     /// </summary>
-    public void AfterInterstitialClose(Action callback)
+    public void AfterInterstitialClose(EnumClass.AdType adType, Action callback)
     {
         Action<object> onClose = null;
         onClose = (object p) =>
         {
             JSONObject json = (JSONObject)p;
-            string type = json["adType"].str;
-            if ((type == EnumClass.AdType.INTERSTITIAL.ToString() || type == EnumClass.AdType.FULL_SCREEN_VIDEO.ToString()) && json["is_complete"].ToString() == "true")
+            if (json["adType"].str == adType.ToString() && json["is_complete"].ToString() == "true")
             {
                 EventBus.GetInstance().RemoveListener("--ad-close--", onClose);
                 callback?.Invoke();

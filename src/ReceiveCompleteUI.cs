@@ -133,9 +133,9 @@ public class ReceiveCompleteUI : MonoBehaviour
         fakePrice = fake;
         SpecialSet(isSpecial);
         MovePos(false);
-        // Arguments are passed as (jo, fake) into (gold, red), so the layout treats jo as gold and
-        // fake as red.
-        RedAndGoldSetPos(int.Parse(jo),int.Parse(fake));
+        // Each row is shown by the amount SpecialSet put in it: in special mode jo is in the gold
+        // row and fake in the receive row; otherwise jo is in the receive row.
+        RedAndGoldSetPos(isSpecial ? int.Parse(jo) : int.Parse(fake), isSpecial ? int.Parse(fake) : int.Parse(jo));
     }
 
     public void MovePos(bool isOpen)

@@ -51,6 +51,7 @@ public class RedPacketUI : MonoBehaviour
             }, (errCode, err) =>
             {
                 Debug.Log("初始化失败");
+                GameCtrl.GetInstance().OpenToastUI(err);
             });
            
         }

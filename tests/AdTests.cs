@@ -18,7 +18,8 @@ public class AdTests : GameTest
         Assert.False(closed);
         Until(() => closed);
         Assert.Contains("show interstitial b_full", ATStandIn.Log);
-        Assert.Contains(AndroidDevice.Calls, c => c.StartsWith("reportAppLog full_report_rewardad_show csj"));
+        Assert.Single(AndroidDevice.Calls, c => c.StartsWith("reportAppLog full_report_rewardad_show csj"));
+        Assert.Contains(AndroidDevice.Calls, c => c.StartsWith("reportAppLog report_interstitial_show csj"));
         Until(() => server.Requests.Count(r => r == "ad/adevent") == 2);
     }
 

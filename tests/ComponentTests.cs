@@ -31,7 +31,7 @@ public class ComponentTests : GameTest
         Assert.True(reward.isPlaying);
         Assert.Same(audio.combos[1], audio.transform.GetChild(first + 1).GetComponent<AudioSource>().clip);
         Wait(1.6f);
-        Assert.Null(audio.transform.GetChild(first).GetComponent<AudioSource>());
+        Assert.Equal(first, audio.transform.childCount);
 
         Button button = new GameObject("button", typeof(Button), typeof(ButtonClickInterval)).GetComponent<Button>();
         button.onClick.Invoke();

@@ -15,6 +15,7 @@ public class LaunchTests : GameTest
         Assert.Equal(9, PlayerPrefs.GetInt("cur_energy"));
         Assert.Equal(9, (int)server.Player(Token)["energy"]);
         Assert.Equal(1, Game.lv);
+        Assert.Matches("^[0-9a-f]{32}$", (string)server.Player(Token)["wx_code"]);
         Assert.All(Game.StarList.Cast<Star>(), s => Assert.InRange(s.color, 0, 2));
     }
 

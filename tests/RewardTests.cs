@@ -70,6 +70,8 @@ public class RewardTests : GameTest
         Ctrl.OpenReceiveUI("5", "10", false, null, true);
         Click(Screen<ReceiveCompleteUI>().sureBtn);
         Until(() => Data.total_packet == 105 && Data.fake_packet == 10);
+        Ctrl.OpenReceiveUI("5", "0", false, null, false);
+        Assert.True(Screen<ReceiveCompleteUI>().objReceiveInfo.activeSelf);
         Ctrl.OpenReceiveUI("0", "0", true, null, true);
         Assert.False(Ctrl.receiveCompleteUI.activeSelf);
     }

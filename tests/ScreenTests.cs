@@ -50,4 +50,17 @@ public class ScreenTests : GameTest
         Assert.Equal(65536, new FileInfo(path).Length);
         Assert.NotEqual("0%", update.pro.text);
     }
+
+    [Fact]
+    public void FailedUpdateDownloadIsNeitherSavedNorInstalled()
+    {
+        Launch();
+        Game.CheckVersionUpdate("1.0.0");
+        server.Stop();
+        Click(Screen<UpdateVersionUI>().downLoadBtn);
+        System.Threading.Thread.Sleep(500);
+        Wait(1);
+        Assert.DoesNotContain(AndroidDevice.Calls, c => c.StartsWith("installApk"));
+        Assert.Empty(Directory.GetFiles(Path.Combine(folder, "DownLoadApk")));
+    }
 }

@@ -181,6 +181,7 @@ public class Server : IDisposable
             case "user/wxbind":
                 p = p ?? NewPlayer();
                 p["wechat_binded"] = true;
+                p["wx_code"] = body["code"];
                 Save(p);
                 return Ok(Pick(p, "token", "group", "aid", "create_time", "promotion", "wechat_binded"));
             case "user/login":
