@@ -152,13 +152,13 @@ public class GameManager : MonoBehaviour
         EventBus.GetInstance().AddListener(EventDef.WX_LOGIN_SUCCESS, (object p) =>
         {
             Debug.Log("WX_LOGIN_SUCCESS");
-            JSONObject jSONObject = p as JSONObject;
+            JSONObject json = p as JSONObject;
             SharedPreUtils.GetInstance().putInt("isbindwx", 1);
             if (GameCtrl.GetInstance().wXLoadingUI.gameObject.activeSelf)
             {
                 GameCtrl.GetInstance().CloseWXLoadingUI();
             }
-            RequestUtils.UserWxBind("user/wxbind", jSONObject["code"].str, WxBindSuccess, (int code, string error) =>
+            RequestUtils.UserWxBind("user/wxbind", json["code"].str, WxBindSuccess, (int code, string error) =>
             {
                 GameCtrl.GetInstance().OpenToastUI(error);
             });
@@ -339,11 +339,11 @@ public class GameManager : MonoBehaviour
 
     private void InitData(bool isHaveEnergyField)
     {
-        RequestUtils.GameGetConf("game/getConf", delegate (JSONObject err)
+        RequestUtils.GameGetConf("game/getConf", delegate (JSONObject res)
         {
             // The config holds arrays as quoted strings. Removing the quotes around [ ] lets
             // JsonUtility read them as arrays.
-            this.gameData.config = JsonUtility.FromJson<GameData.Config>(err["conf"].ToString().Replace("\"[", "[").Replace("]\"", "]"));
+            this.gameData.config = JsonUtility.FromJson<GameData.Config>(res["conf"].ToString().Replace("\"[", "[").Replace("]\"", "]"));
             // These two values override whatever the server config holds.
             this.gameData.config.wheel_limit = 20;
             this.gameData.config.red_max_limit = 969345;
@@ -355,41 +355,38 @@ public class GameManager : MonoBehaviour
             // finger_tap entries are separated by '.' and fields within an entry by ','. Field 0
             // is the reward, either a fixed value or a "min-max" range. The remaining fields are
             // "state-weight" pairs.
-            string[] array = err["finger_tap"].ToString().Replace("\"", "").Split(new char[]
-            {
-                '.'
-            });
-            for (int i = 0; i < array.Length; i++)
+            string[] fingerTaps = res["finger_tap"].ToString().Replace("\"", "").Split('.');
+            for (int i = 0; i < fingerTaps.Length; i++)
             {
                 ReceiveRewards item = new ReceiveRewards();
-                if (array[i].Split(',')[0].ToString().Replace("\"", "").Contains("-"))
+                if (fingerTaps[i].Split(',')[0].Replace("\"", "").Contains("-"))
                 {
                     // Random.Range with ints excludes the upper bound, hence the +1. For example,
                     // "5-10" gives a value from 5 to 10 inclusive.
-                    item.rewards = UnityEngine.Random.Range(int.Parse(array[i].Split(',')[0].ToString().Replace("\"", "").Split('-')[0]), int.Parse(array[i].Split(',')[0].ToString().Replace("\"", "").Split('-')[1]) + 1);
+                    item.rewards = UnityEngine.Random.Range(int.Parse(fingerTaps[i].Split(',')[0].Replace("\"", "").Split('-')[0]), int.Parse(fingerTaps[i].Split(',')[0].Replace("\"", "").Split('-')[1]) + 1);
                 }
                 else
                 {
-                    item.rewards = int.Parse(array[i].Split(',')[0]);
+                    item.rewards = int.Parse(fingerTaps[i].Split(',')[0]);
                 }
                 // With two or more state fields, Constant.GetIndex chooses between the first two
                 // weights. The +1 skips the reward field.
-                if (array[i].Split(',').Length > 2)
+                if (fingerTaps[i].Split(',').Length > 2)
                 {
                     List<int> list = new List<int>();
-                    list.Add(int.Parse(array[i].Split(',')[1].ToString().Replace("\"", "").Split('-')[1]));
-                    list.Add(int.Parse(array[i].Split(',')[2].ToString().Replace("\"", "").Split('-')[1]));
+                    list.Add(int.Parse(fingerTaps[i].Split(',')[1].Replace("\"", "").Split('-')[1]));
+                    list.Add(int.Parse(fingerTaps[i].Split(',')[2].Replace("\"", "").Split('-')[1]));
                     int index = Constant.GetIndex(list);
-                    item.acc_tips_state = int.Parse(array[i].Split(',')[index + 1].ToString().Replace("\"", "").Split('-')[0]);
+                    item.acc_tips_state = int.Parse(fingerTaps[i].Split(',')[index + 1].Replace("\"", "").Split('-')[0]);
                 }
                 else
                 {
                     // With a single state field, its weight acts as a percent chance. Range(0,100)
                     // is 0..99, so a weight of 30 passes 31 times in 100. If it fails,
                     // acc_tips_state keeps its default.
-                    if (UnityEngine.Random.Range(0, 100) <= int.Parse(array[i].Split(',')[1].ToString().Replace("\"", "").Split('-')[1]))
+                    if (UnityEngine.Random.Range(0, 100) <= int.Parse(fingerTaps[i].Split(',')[1].Replace("\"", "").Split('-')[1]))
                     {
-                        item.acc_tips_state = int.Parse(array[i].Split(',')[1].ToString().Replace("\"", "").Split('-')[0]);
+                        item.acc_tips_state = int.Parse(fingerTaps[i].Split(',')[1].Replace("\"", "").Split('-')[0]);
                     }
                 }
                 this.gameData.finger_tap.Add(item);
@@ -397,19 +394,16 @@ public class GameManager : MonoBehaviour
 
             // wheel_term is a comma-separated list of "down-up" pairs. For example, "1-5,6-10"
             // gives two Wheel ranges.
-            string[] array2 = err["wheel_term"].ToString().Replace("\"", "").Split(new char[]
-            {
-                ','
-            });
-            for (int i = 0; i < array2.Length; i++)
+            string[] wheelTerms = res["wheel_term"].ToString().Replace("\"", "").Split(',');
+            for (int i = 0; i < wheelTerms.Length; i++)
             {
                 GameData.Wheel item = new GameData.Wheel();
-                item.downValue = int.Parse(array2[i].Split('-')[0]);
-                item.upValue = int.Parse(array2[i].Split('-')[1]);
+                item.downValue = int.Parse(wheelTerms[i].Split('-')[0]);
+                item.upValue = int.Parse(wheelTerms[i].Split('-')[1]);
                 this.gameData.wheel_term.Add(item);
             }
 
-            CoerceUpdate.DownLoadApkUrl = err["ver_url"].ToString().Replace("\"", "");
+            CoerceUpdate.DownLoadApkUrl = res["ver_url"].ToString().Replace("\"", "");
             // Starting the game waits for config, because StartGame and the ad and red-packet
             // setup depend on it.
             this.CloseLoading();
@@ -429,35 +423,35 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private void EditorInitData()
     {
-        JSONObject jSONObject = new JSONObject(Resources.Load<TextAsset>("Data/config").ToString().Replace("\"[", "[").Replace("]\"", "]"));
+        JSONObject config = new JSONObject(Resources.Load<TextAsset>("Data/config").ToString().Replace("\"[", "[").Replace("]\"", "]"));
 
-        gameData.config = JsonUtility.FromJson<GameData.Config>(jSONObject.ToString());
+        gameData.config = JsonUtility.FromJson<GameData.Config>(config.ToString());
 
-        JSONObject jSONObject2 = new JSONObject(Resources.Load<TextAsset>("Data/finger_tap").ToString().Replace("\"[", "[").Replace("]\"", "]"));
-        for (int i = 0; i < jSONObject2["finger_tap"].Count; i++)
+        JSONObject fingerTap = new JSONObject(Resources.Load<TextAsset>("Data/finger_tap").ToString().Replace("\"[", "[").Replace("]\"", "]"));
+        for (int i = 0; i < fingerTap["finger_tap"].Count; i++)
         {
             ReceiveRewards item = new ReceiveRewards();
-            if (jSONObject2["finger_tap"][i][0].ToString().Replace("\"", "").Contains("-"))
+            if (fingerTap["finger_tap"][i][0].ToString().Replace("\"", "").Contains("-"))
             {
-                item.rewards = UnityEngine.Random.Range(int.Parse(jSONObject2["finger_tap"][i][0].ToString().Replace("\"", "").Split('-')[0]), int.Parse(jSONObject2["finger_tap"][i][0].ToString().Replace("\"", "").Split('-')[1]) + 1);
+                item.rewards = UnityEngine.Random.Range(int.Parse(fingerTap["finger_tap"][i][0].ToString().Replace("\"", "").Split('-')[0]), int.Parse(fingerTap["finger_tap"][i][0].ToString().Replace("\"", "").Split('-')[1]) + 1);
             }
             else
             {
-                item.rewards = jSONObject2["finger_tap"][i][0].ToInt();
+                item.rewards = fingerTap["finger_tap"][i][0].ToInt();
             }
-            if (jSONObject2["finger_tap"][i].list.Count > 2)
+            if (fingerTap["finger_tap"][i].list.Count > 2)
             {
                 List<int> list = new List<int>();
-                list.Add(int.Parse(jSONObject2["finger_tap"][i][1].ToString().Replace("\"", "").Split('-')[1]));
-                list.Add(int.Parse(jSONObject2["finger_tap"][i][2].ToString().Replace("\"", "").Split('-')[1]));
+                list.Add(int.Parse(fingerTap["finger_tap"][i][1].ToString().Replace("\"", "").Split('-')[1]));
+                list.Add(int.Parse(fingerTap["finger_tap"][i][2].ToString().Replace("\"", "").Split('-')[1]));
                 int index = Constant.GetIndex(list);
-                item.acc_tips_state = int.Parse(jSONObject2["finger_tap"][i][index + 1].ToString().Replace("\"", "").Split('-')[0]);
+                item.acc_tips_state = int.Parse(fingerTap["finger_tap"][i][index + 1].ToString().Replace("\"", "").Split('-')[0]);
             }
             else
             {
-                if (UnityEngine.Random.Range(0, 100) <= int.Parse(jSONObject2["finger_tap"][i][1].ToString().Replace("\"", "").Split('-')[1]))
+                if (UnityEngine.Random.Range(0, 100) <= int.Parse(fingerTap["finger_tap"][i][1].ToString().Replace("\"", "").Split('-')[1]))
                 {
-                    item.acc_tips_state = int.Parse(jSONObject2["finger_tap"][i][1].ToString().Replace("\"", "").Split('-')[0]);
+                    item.acc_tips_state = int.Parse(fingerTap["finger_tap"][i][1].ToString().Replace("\"", "").Split('-')[0]);
                 }
             }
             gameData.finger_tap.Add(item);
