@@ -13,7 +13,7 @@ public class CashRecordItem : MonoBehaviour
 
 	public void Init(JSONObject itemData)
 	{
-		textRecordTime.text = Constant.unix2Str((long)itemData["time"].i, "MM/dd HH:mm:ss");
+		textRecordTime.text = Constant.unix2Str(itemData["time"].i, "MM/dd HH:mm:ss");
 		textRecordNum.text = itemData["amount"].ToFloat().ToString("F2") + "元";
 		textRecordStatus.text = itemData["desc"].str;
 

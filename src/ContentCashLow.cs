@@ -39,7 +39,7 @@ public class ContentCashLow : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
         textCashDesc.text = jo["desc"].str.Replace("\\n", "\n").Replace("\\<br>", "\n");
-        EventBus.GetInstance().Emit(EventDef.UPDATE_USER_COIN, (long)jo["gold"].i);
+        EventBus.GetInstance().Emit(EventDef.UPDATE_USER_COIN, jo["gold"].i);
         EventBus.GetInstance().Emit(EventDef.UPDATE_MONEY_EXCHANGE_RATE, jo["exchange_rate"].i);
         OnReLayoutSV(null);
     }

@@ -113,7 +113,6 @@ public class DownLoadTool : MonoBehaviour
 
     public static string GetSuffix(string url)
     {
-        string[] _Parts = url.Split('.');
         return "apk";
     }
 }

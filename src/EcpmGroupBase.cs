@@ -11,7 +11,6 @@ public class EcpmGroupBase
     private EcpmGroupBean data;
     private static String DIFF_DAY_KEY = "diff_day_key";
 
-    [HideInInspector]
     protected virtual string getAdType() { return ""; }
     
     private String getLayerConfigKey()

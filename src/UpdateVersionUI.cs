@@ -20,7 +20,7 @@ public class UpdateVersionUI : MonoBehaviour
     {
         checkUpObj.SetActive(false);
         upObj.SetActive(true);
-        DownLoadTool.instance.LoadFile(CoerceUpdate.DownLoadApkUrl, CoerceUpdate.DownLoadVersion.ToString(), (path) =>
+        DownLoadTool.instance.LoadFile(CoerceUpdate.DownLoadApkUrl, CoerceUpdate.DownLoadVersion, (path) =>
         {
             Debug.Log("下载完成，准备安装");
             MySentManager.GetInstance().InstallApk(CoerceUpdate.GetActivity(), path);
