@@ -21,7 +21,7 @@ public class ReceiveCompleteUI : MonoBehaviour
 
     private bool isWatchVideo;
     
-    private System.Action<string> _aciton;
+    private System.Action<string> _action;
     
     // Start is called before the first frame update
     void Start()
@@ -93,9 +93,9 @@ public class ReceiveCompleteUI : MonoBehaviour
                 GameManager.GetInstance().GetGameData().data.fake_packet += int.Parse(fakePrice);
             }
 
-        if (_aciton != null)
+        if (_action != null)
         {
-            _aciton.Invoke(null);
+            _action.Invoke(null);
         }
 
         // Two fly effects run at once, the first for the fake amount and the second for the real
@@ -129,7 +129,7 @@ public class ReceiveCompleteUI : MonoBehaviour
         Debug.Log("初始化Receive");
         isWatchVideo = isVideo;
         price = jo;
-        _aciton = action;
+        _action = action;
         fakePrice = fake;
         SpecialSet(isSpecial);
         MovePos(false);
