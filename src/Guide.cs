@@ -37,43 +37,43 @@ public class Guide : MonoBehaviour
         ((RectTransform)this.target1.transform).GetWorldCorners(corners);
         // Circle size is a quarter of the first target's diagonal in canvas units. The second
         // target uses half of its diagonal.
-        this.diameter = Vector2.Distance(WordToCanvasPos(canvas, corners[0]), WordToCanvasPos(canvas, corners[2])) / 4f;
+        this.diameter = Vector2.Distance(WorldToCanvasPos(canvas, corners[0]), WorldToCanvasPos(canvas, corners[2])) / 4f;
         float x = corners[0].x + (corners[3].x - corners[0].x) / 2f;
         float y = corners[0].y + (corners[1].y - corners[0].y) / 2f;
-        Vector3 vector = new Vector3(x, y, 0f);
-        Vector2 vector2 = Vector2.zero;
+        Vector3 center = new Vector3(x, y, 0f);
+        Vector2 localCenter = Vector2.zero;
 
         // The target's centre is converted into canvas-local space, which is what the shader's
         // _Center expects.
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, vector, canvas.GetComponent<Camera>(), out vector2);
-        vector = new Vector4(vector2.x, vector2.y, 0f, 0f);
-        this.material = base.GetComponent<Image>().material;
-        this.material.SetVector("_Center", vector);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, center, canvas.GetComponent<Camera>(), out localCenter);
+        center = new Vector4(localCenter.x, localCenter.y, 0f, 0f);
+        this.material = GetComponent<Image>().material;
+        this.material.SetVector("_Center", center);
         (canvas.transform as RectTransform).GetWorldCorners(corners);
         // current ends up as the largest distance from the centre to a canvas corner. It is never
         // reset, so it only grows across calls.
         for (int i = 0; i < corners.Length; i++)
         {
-            this.current = Mathf.Max(Vector3.Distance(WordToCanvasPos(canvas, corners[i]), vector), this.current);
+            this.current = Mathf.Max(Vector3.Distance(WorldToCanvasPos(canvas, corners[i]), center), this.current);
         }
         this.material.SetFloat("_Silder", this.diameter);
         if (t2 != null)
         {
             this.target2 = t2;
             ((RectTransform)this.target2.transform).GetWorldCorners(corners);
-            this.diameter = Vector2.Distance(WordToCanvasPos(canvas, corners[0]), WordToCanvasPos(canvas, corners[2])) / 2f;
+            this.diameter = Vector2.Distance(WorldToCanvasPos(canvas, corners[0]), WorldToCanvasPos(canvas, corners[2])) / 2f;
             x = corners[0].x + (corners[3].x - corners[0].x) / 2f;
             y = corners[0].y + (corners[1].y - corners[0].y) / 2f;
-            vector = new Vector3(x, y, 0f);
-            vector2 = Vector2.zero;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, vector, canvas.GetComponent<Camera>(), out vector2);
-            vector = new Vector4(vector2.x, vector2.y, 0f, 0f);
-            this.material = base.GetComponent<Image>().material;
-            this.material.SetVector("_Center2", vector);
+            center = new Vector3(x, y, 0f);
+            localCenter = Vector2.zero;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, center, canvas.GetComponent<Camera>(), out localCenter);
+            center = new Vector4(localCenter.x, localCenter.y, 0f, 0f);
+            this.material = GetComponent<Image>().material;
+            this.material.SetVector("_Center2", center);
             (canvas.transform as RectTransform).GetWorldCorners(corners);
             for (int i = 0; i < corners.Length; i++)
             {
-                this.current = Mathf.Max(Vector3.Distance(WordToCanvasPos(canvas, corners[i]), vector), this.current);
+                this.current = Mathf.Max(Vector3.Distance(WorldToCanvasPos(canvas, corners[i]), center), this.current);
             }
             this.material.SetFloat("_Silder2", this.diameter);
         }
@@ -89,7 +89,7 @@ public class Guide : MonoBehaviour
     {
     }
 
-    private Vector2 WordToCanvasPos(Canvas canvas, Vector3 world)
+    private Vector2 WorldToCanvasPos(Canvas canvas, Vector3 world)
     {
         Vector2 result = Vector2.zero;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, world, canvas.GetComponent<Camera>(), out result);
