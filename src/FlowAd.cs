@@ -83,8 +83,8 @@ public class FlowAd : AdLoaderBase, IPlatfromFeed
 
             int viewWidth = Screen.width;
             int viewHeight = 0;
-            int viewHeight2 = 20;
-            int tem = parentX - viewWidth;
+            int textSize = 20;
+            int viewX = parentX - viewWidth;
 
             int x = 0;
             int y = 0;
@@ -104,15 +104,15 @@ public class FlowAd : AdLoaderBase, IPlatfromFeed
 
             }
 
-            // tem is always 0 here, because viewWidth equals the screen width.
-            atNativeConfig.parentProperty = new ATNativeItemProperty(tem, y, viewWidth, viewHeight, backgroudColor, textColor, viewHeight2);
+            // viewX is always 0 here, because viewWidth equals the screen width.
+            atNativeConfig.parentProperty = new ATNativeItemProperty(viewX, y, viewWidth, viewHeight, backgroudColor, textColor, textSize);
 
             x = 0;
             y = 0;
             int iconWidth = Screen.width / 10;
             int iconHeight = viewHeight / 10;
-            viewHeight2 = 20;
-            atNativeConfig.adLogoProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, backgroudColor, textColor, viewHeight2);
+            textSize = 20;
+            atNativeConfig.adLogoProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, backgroudColor, textColor, textSize);
 
             x = 0;
             // The child elements are placed relative to the parent view; the CTA takes the bottom
@@ -120,36 +120,36 @@ public class FlowAd : AdLoaderBase, IPlatfromFeed
             y = (int)(viewHeight / 1.3333334f);
             iconWidth = viewWidth;
             iconHeight = (int)(viewHeight / 4.0f);
-            viewHeight2 = 20;
-            atNativeConfig.ctaButtonProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, "#ff21bcab", "#ffffff", viewHeight2);
+            textSize = 20;
+            atNativeConfig.ctaButtonProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, "#ff21bcab", "#ffffff", textSize);
 
             x = (int)(viewWidth / 5f);
             y = (int)(viewHeight / 2f);
             iconWidth = (int)(viewWidth / 1.2857143f);
             iconHeight = (int)(viewHeight / 4.285714f);
-            viewHeight2 = 15;
-            atNativeConfig.descProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, backgroudColor, "#777777", viewHeight2);
+            textSize = 15;
+            atNativeConfig.descProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, backgroudColor, "#777777", textSize);
 
             x = (int)(viewWidth / 5f);
             y = 0;
             iconWidth = (int)(viewWidth / 1.2857143f);
             iconHeight = (int)(viewHeight / 2.0689654f);
-            viewHeight2 = 20;
-            atNativeConfig.mainImageProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, backgroudColor, textColor, viewHeight2);
+            textSize = 20;
+            atNativeConfig.mainImageProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, backgroudColor, textColor, textSize);
 
             x = 0;
             y = (int)(viewHeight / 6f);
             iconWidth = (int)(viewWidth / 5f);
             iconHeight = (int)(viewHeight / 4.0f);
-            viewHeight2 = 20;
-            atNativeConfig.appIconProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, backgroudColor, textColor, viewHeight2);
+            textSize = 20;
+            atNativeConfig.appIconProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, backgroudColor, textColor, textSize);
 
             x = 0;
             y = (int)(viewHeight / 3f);
             iconWidth = (int)(viewWidth / 5f);
             iconHeight = (int)(viewHeight / 4.0f);
-            viewHeight2 = 17;
-            atNativeConfig.titleProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, backgroudColor, textColor, viewHeight2);
+            textSize = 17;
+            atNativeConfig.titleProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, backgroudColor, textColor, textSize);
 
             x = Screen.width - 75;
             y = 0;
@@ -158,7 +158,7 @@ public class FlowAd : AdLoaderBase, IPlatfromFeed
 
             // The dislike button is a transparent 75×75 square in the top-right corner, and it
             // reuses a text size of 17 left over from the title.
-            atNativeConfig.dislikeButtonProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, "#00000000", textColor, viewHeight2, true);
+            atNativeConfig.dislikeButtonProperty = new ATNativeItemProperty(x, y, iconWidth, iconHeight, "#00000000", textColor, textSize, true);
 
             anyThinkNativeAdView = new ATNativeAdView(atNativeConfig);
             // localInfo is built but never passed to renderAdToScene.

@@ -72,10 +72,10 @@ public class TurntableUI : MonoBehaviour
         }
     }
 
-    private void DoLottery(JSONObject json1)
+    private void DoLottery(JSONObject json)
     {
-        json1.AddField("pos", Constant.GetWheelIndex(json1["reward"].ToInt()));
-        StartRun(json1);
+        json.AddField("pos", Constant.GetWheelIndex(json["reward"].ToInt()));
+        StartRun(json);
     }
 
     public void StartRun(JSONObject res = null)
