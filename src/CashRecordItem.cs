@@ -17,10 +17,10 @@ public class CashRecordItem : MonoBehaviour
 		textRecordNum.text = itemData["amount"].ToFloat().ToString("F2") + "元";
 		textRecordStatus.text = itemData["desc"].str;
 
-		Color cc = GetTextColor((int)itemData["status"].i);
-		textRecordTime.color = cc;
-		textRecordNum.color = cc;
-		textRecordStatus.color = cc;
+		Color color = GetTextColor((int)itemData["status"].i);
+		textRecordTime.color = color;
+		textRecordNum.color = color;
+		textRecordStatus.color = color;
 
 		textRecordTime.GetComponent<ContentSizeFitter> ().SetLayoutHorizontal ();
 		textRecordNum.GetComponent<ContentSizeFitter> ().SetLayoutHorizontal ();

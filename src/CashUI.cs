@@ -12,12 +12,12 @@ public class CashUI : MonoBehaviour
 	{
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			JSONObject jpd = MySentManager.GetInstance().GetConfig();
-			if (!jpd.IsNull)
+			JSONObject config = MySentManager.GetInstance().GetConfig();
+			if (!config.IsNull)
 			{
-				bool flag = int.Parse(jpd["is_setting"].ToString()) != 0;
-				btnSettings.gameObject.SetActive(flag);
-				if (flag)
+				bool isSetting = int.Parse(config["is_setting"].ToString()) != 0;
+				btnSettings.gameObject.SetActive(isSetting);
+				if (isSetting)
 				{
 				
 					btnSettings.onClick.AddListener(delegate ()

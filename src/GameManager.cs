@@ -672,18 +672,18 @@ public class GameManager : MonoBehaviour
     /// <returns></returns>
     public int HaveStar()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < this.StarList.GetLength(0); i++)
         {
             for (int j = 0; j < this.StarList.GetLength(1); j++)
             {
                 if (this.StarList[i, j] != null)
                 {
-                    num++;
+                    count++;
                 }
             }
         }
-        return num;
+        return count;
     }
 
     public void DestoryStars()
