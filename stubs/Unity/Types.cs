@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -268,6 +269,8 @@ namespace UnityEngine
     public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        /// <summary>Cancelled by Host.Reset, so no request of a dropped scene reaches a later server.</summary>
+        internal static CancellationTokenSource dropped = new CancellationTokenSource();
         volatile bool done;
         long received, total;
 
@@ -275,7 +278,8 @@ namespace UnityEngine
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            Task.Run(() => Run(url, postData, headers));
+            CancellationToken token = dropped.Token;
+            Task.Run(() => Run(url, postData, headers, token));
         }
 
         public bool isDone { get { return done; } }
@@ -284,7 +288,7 @@ namespace UnityEngine
         public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
         public string error { get; private set; }
 
-        async Task Run(string url, byte[] postData, Dictionary<string, string> headers)
+        async Task Run(string url, byte[] postData, Dictionary<string, string> headers, CancellationToken token)
         {
             try
             {
@@ -294,13 +298,13 @@ namespace UnityEngine
                     request.Content = new ByteArrayContent(postData);
                     request.Content.Headers.Add("Content-Type", headers != null && headers.TryGetValue("Content-Type", out string type) ? type : "application/octet-stream");
                 }
-                using HttpResponseMessage response = await client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead);
+                using HttpResponseMessage response = await client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, token);
                 total = response.Content.Headers.ContentLength ?? 0;
-                using Stream stream = await response.Content.ReadAsStreamAsync();
+                using Stream stream = await response.Content.ReadAsStreamAsync(token);
                 MemoryStream memory = new MemoryStream();
                 byte[] buffer = new byte[8192];
                 int n;
-                while ((n = await stream.ReadAsync(buffer)) > 0)
+                while ((n = await stream.ReadAsync(buffer, token)) > 0)
                 {
                     memory.Write(buffer, 0, n);
                     received += n;
