@@ -300,11 +300,11 @@ namespace UnityEngine
                 }
                 using HttpResponseMessage response = await client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, token);
                 total = response.Content.Headers.ContentLength ?? 0;
-                using Stream stream = await response.Content.ReadAsStreamAsync(token);
+                using Stream stream = await response.Content.ReadAsStreamAsync();
                 MemoryStream memory = new MemoryStream();
                 byte[] buffer = new byte[8192];
                 int n;
-                while ((n = await stream.ReadAsync(buffer, token)) > 0)
+                while ((n = await stream.ReadAsync(buffer)) > 0)
                 {
                     memory.Write(buffer, 0, n);
                     received += n;
